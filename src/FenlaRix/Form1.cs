@@ -1,0 +1,155 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.Timers;
+
+namespace FenlaRix
+{
+    public partial class Form1 : Form
+    {
+        public SolreraMotor_USB targetMotor1;
+        public SolreraMotor_USB targetMotor2;
+        public Form1()
+        {
+            InitializeComponent();
+            Debug.Listeners.Add(new TextWriterTraceListener(Console.Out));
+        }
+
+        /// <summary>
+        /// Fills slot 1 first, then slot 2; a third click, or choosing motor 1's port for motor 2,
+        /// does nothing.
+        /// </summary>
+        private void ConnectionButton_Click(object sender, System.EventArgs e)
+        {
+            if (ComboBox1.SelectedItem == null)
+            {
+                return;
+            }
+            string portName = ComboBox1.SelectedItem.ToString();
+            if (targetMotor1 == null)
+            {
+                try
+                {
+                    targetMotor1 = new SolreraMotor_USB(portName);
+                    // The result of Open is ignored, so a motor whose port failed to open is still
+                    // stored and listed.
+                    targetMotor1.Open();
+                    listBox1.Items.Add(targetMotor1);
+                }
+                catch(Exception message)
+                {
+                    MessageBox.Show(message.Message);
+                }
+            }
+            else if (targetMotor2 == null && (targetMotor1.serialPort.PortName != portName))
+            {
+                try
+                {
+                    targetMotor2 = new SolreraMotor_USB(portName);
+                    targetMotor2.Open();
+                    listBox1.Items.Add(targetMotor2);
+                }
+                catch (Exception message)
+                {
+                    MessageBox.Show(message.Message);
+                }
+            }
+        }
+
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            Update_PortNames();
+        }
+
+        private void reloadButton_Click(object sender, EventArgs e)
+        {
+            Update_PortNames();
+        }
+
+        void Update_PortNames()
+        {
+            string[] ports = System.IO.Ports.SerialPort.GetPortNames();
+            this.ComboBox1.Items.Clear() ;
+            foreach(string port in ports) {
+                this.ComboBox1.Items.Add(port);
+            }
+            if (this.ComboBox1.Items.Count > 0)
+            {
+                // Selects the last port in the list by default.
+                this.ComboBox1.SelectedIndex = this.ComboBox1.Items.Count - 1;
+            }
+        }
+
+        private void DisconnectButton_Click(object sender, EventArgs e)
+        {
+            // A motor whose port is not open is neither removed nor cleared, so its slot stays
+            // taken.
+            if ((targetMotor1 != null) && (targetMotor1.serialPort.IsOpen))
+            {
+                targetMotor1.serialPort.Close();
+                listBox1.Items.Remove(targetMotor1);
+                targetMotor1 = null;
+            }
+            if ((targetMotor2 != null) && (targetMotor2.serialPort.IsOpen))
+            {
+                targetMotor2.serialPort.Close();
+                listBox1.Items.Remove(targetMotor2);
+                targetMotor2 = null;
+            }
+        }
+
+        private void SyncTestButton_Click(object sender, EventArgs e)
+        {
+            if ((targetMotor1 != null) && (targetMotor2 != null))
+            {
+
+                // Both motors get the same speed before the timed relative moves.
+                targetMotor1.SpeedRpm(10f);
+                targetMotor2.SpeedRpm(10f);
+                int num = 0;
+
+                // System.Timers.Timer fires on a thread-pool thread, so the handler below does not
+                // run on the UI thread.
+                var timer = new System.Timers.Timer(3000);//3秒ごとに処理
+                timer.Elapsed += (sr, er) => {
+                    // Ten ticks send a move, so each motor turns 10 × 36 = 360 degrees; the
+                    // eleventh tick stops the timer, about 33 seconds after the start.
+                    if (num < 10)
+                    {
+                        Console.WriteLine("5回繰り返します");
+                        targetMotor1.MoveByDistanceDegree(36f);
+                        targetMotor2.MoveByDistanceDegree(36f);
+                        num++;
+                    }
+                    else
+                    {
+                        timer.Stop();//処理終了
+                        Console.WriteLine("処理を終了しました");
+                    }
+
+                };
+                timer.Start();
+            }
+            else
+            {
+                MessageBox.Show("Connect 2 motors");
+            }
+        }
+
+        private void EnableButton_Click(object sender, EventArgs e)
+        {
+            if ((targetMotor1 != null) && (targetMotor2 != null))
+            {
+
+                targetMotor1.Enable();
+                targetMotor2.Enable();
+
+            }
+            else
+            {
+                MessageBox.Show("Connect 2 motors");
+            }
+
+        }
+    }
+}
