@@ -30,11 +30,13 @@ namespace FenlaRix
             {
                 try
                 {
-                    targetMotor1 = new SolreraMotor_USB(portName);
-                    // The result of Open is ignored, so a motor whose port failed to open is still
-                    // stored and listed.
-                    targetMotor1.Open();
-                    listBox1.Items.Add(targetMotor1);
+                    var motor = new SolreraMotor_USB(portName);
+                    // Only a motor whose port opened is stored and listed.
+                    if (motor.Open())
+                    {
+                        targetMotor1 = motor;
+                        listBox1.Items.Add(targetMotor1);
+                    }
                 }
                 catch(Exception message)
                 {
@@ -45,9 +47,12 @@ namespace FenlaRix
             {
                 try
                 {
-                    targetMotor2 = new SolreraMotor_USB(portName);
-                    targetMotor2.Open();
-                    listBox1.Items.Add(targetMotor2);
+                    var motor = new SolreraMotor_USB(portName);
+                    if (motor.Open())
+                    {
+                        targetMotor2 = motor;
+                        listBox1.Items.Add(targetMotor2);
+                    }
                 }
                 catch (Exception message)
                 {
