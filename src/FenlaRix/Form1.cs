@@ -9,6 +9,8 @@ namespace FenlaRix
     {
         public SolreraMotor_USB targetMotor1;
         public SolreraMotor_USB targetMotor2;
+        // The timer of the last sync test; Disconnect stops it.
+        private System.Timers.Timer syncTimer;
         public Form1()
         {
             InitializeComponent();
@@ -87,6 +89,8 @@ namespace FenlaRix
 
         private void DisconnectButton_Click(object sender, EventArgs e)
         {
+            // A running sync test stops, so its ticks don't drive the motors connected next.
+            syncTimer?.Stop();
             // A motor whose port is not open is neither removed nor cleared, so its slot stays
             // taken.
             if ((targetMotor1 != null) && (targetMotor1.serialPort.IsOpen))
@@ -107,6 +111,11 @@ namespace FenlaRix
         {
             if ((targetMotor1 != null) && (targetMotor2 != null))
             {
+                // A click while a sync test runs is ignored, so the motors don't move twice.
+                if ((syncTimer != null) && syncTimer.Enabled)
+                {
+                    return;
+                }
 
                 // Both motors get the same speed before the timed relative moves.
                 targetMotor1.SpeedRpm(10f);
@@ -116,6 +125,7 @@ namespace FenlaRix
                 // System.Timers.Timer fires on a thread-pool thread, so the handler below does not
                 // run on the UI thread.
                 var timer = new System.Timers.Timer(3000);//3秒ごとに処理
+                syncTimer = timer;
                 timer.Elapsed += (sr, er) => {
                     // Ten ticks send a move, so each motor turns 10 × 36 = 360 degrees; the
                     // eleventh tick stops the timer, about 33 seconds after the start.

@@ -100,12 +100,17 @@ namespace FenlaRix.Tests
         public void DisconnectClosesBothPortsAndFreesBothSlots()
         {
             ConnectBoth();
+            Click("SyncTestButton_Click");
             var motors = new[] { form.targetMotor1, form.targetMotor2 };
             Click("DisconnectButton_Click");
             Assert.All(motors, motor => Assert.False(motor.serialPort.IsOpen));
             Assert.Null(form.targetMotor1);
             Assert.Null(form.targetMotor2);
             Assert.Empty(Control<ListBox>("listBox1").Items);
+            // The sync test that ran stopped, and doesn't move the motors connected next.
+            ConnectBoth();
+            int mark = MotorLog.Mark();
+            Assert.Empty(MotorLog.Frames(mark, 1, 3500));
         }
 
         [Fact]
@@ -125,11 +130,14 @@ namespace FenlaRix.Tests
             int mark = MotorLog.Mark();
             var stopwatch = Stopwatch.StartNew();
             Click("SyncTestButton_Click");
+            Click("SyncTestButton_Click");
             Assert.Equal(new[] { "/dev/ttyUSB0: 58 00 00 3F 86 0A 92 00 00", "/dev/ttyUSB1: 58 00 00 3F 86 0A 92 00 00" },
                 MotorLog.Frames(mark, 2).OrderBy(frame => frame));
             Assert.Equal(new[] { "/dev/ttyUSB0: 68 00 01 3F 20 D9 7C 00 00", "/dev/ttyUSB1: 68 00 01 3F 20 D9 7C 00 00" },
                 MotorLog.Frames(mark + 2, 2).OrderBy(frame => frame));
             Assert.InRange(stopwatch.ElapsedMilliseconds, 2500, 5000);
+            // The second click, while the test ran, started no second test.
+            Assert.Empty(MotorLog.Frames(mark + 4, 1, 1000));
         }
     }
 }
