@@ -40,9 +40,9 @@ namespace FenlaRix
                         listBox1.Items.Add(targetMotor1);
                     }
                 }
-                catch(Exception message)
+                catch(Exception exception)
                 {
-                    MessageBox.Show(message.Message);
+                    MessageBox.Show(exception.Message);
                 }
             }
             else if (targetMotor2 == null && (targetMotor1.serialPort.PortName != portName))
@@ -56,9 +56,9 @@ namespace FenlaRix
                         listBox1.Items.Add(targetMotor2);
                     }
                 }
-                catch (Exception message)
+                catch (Exception exception)
                 {
-                    MessageBox.Show(message.Message);
+                    MessageBox.Show(exception.Message);
                 }
             }
         }
