@@ -120,7 +120,7 @@ namespace FenlaRix
                 // Both motors get the same speed before the timed relative moves.
                 targetMotor1.SpeedRpm(10f);
                 targetMotor2.SpeedRpm(10f);
-                int num = 0;
+                int moveCount = 0;
 
                 // System.Timers.Timer fires on a thread-pool thread, so the handler below does not
                 // run on the UI thread.
@@ -129,12 +129,12 @@ namespace FenlaRix
                 timer.Elapsed += (sr, er) => {
                     // Ten ticks send a move, so each motor turns 10 × 36 = 360 degrees; the
                     // eleventh tick stops the timer, about 33 seconds after the start.
-                    if (num < 10)
+                    if (moveCount < 10)
                     {
                         Console.WriteLine("5回繰り返します");
                         targetMotor1.MoveByDistanceDegree(36f);
                         targetMotor2.MoveByDistanceDegree(36f);
-                        num++;
+                        moveCount++;
                     }
                     else
                     {
